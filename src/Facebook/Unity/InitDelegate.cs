@@ -1,0 +1,7 @@
+namespace Facebook.Unity
+{
+    /// <summary>
+    /// Callback invoked when SDK initialisation completes.
+    /// </summary>
+    public delegate void InitDelegate();
+}
