@@ -1,4 +1,3 @@
-using Assets.Scripts.PowerUpsScripts;
 using System.Collections.Generic;
 using UnityEngine;
 

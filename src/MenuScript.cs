@@ -140,13 +140,13 @@ public class MenuScript : MonoBehaviour
     {
         switch (_currentCharacter)
         {
-            case Characters.JACK_SOLDARIX:
+            case Characters.JACK_LEBECK:
                 Character.sprite = JackSoldarix;
                 break;
-            case Characters.ALICIA_SOLDARIX:
+            case Characters.ALICIA_LEBECK:
                 Character.sprite = AliciaSoldarix;
                 break;
-            case Characters.SIGMUND_VON_CYNELIN:
+            case Characters.SIGMUND_VON_LAUNBJERG:
                 Character.sprite = SigmundVonCynelin;
                 break;
             // Unknown character values fall back to the first sprite.

@@ -66,8 +66,8 @@ public class ModalManager : MonoBehaviour
     /// <param name="button2Action">The method to execute when button 2 is pressed.</param>
     /// <param name="button3Text">The text shown on button 3.</param>
     /// <param name="button3Action">The method to execute when button 3 is pressed.</param>
-    /// <param name="iconImage">An optional icon.</param>
-    public void ShowDialog(string title, string text, string button1Text, UnityAction button1Action, string button2Text = null, UnityAction button2Action = null, string button3Text = null, UnityAction button3Action = null, Sprite iconImage = null, int greenButton = -1, int redButton = -1)
+    /// <param name="icon">An optional icon.</param>
+    public void ShowDialog(string title, string text, string button1Text, UnityAction button1Action, string button2Text = null, UnityAction button2Action = null, string button3Text = null, UnityAction button3Action = null, Sprite icon = null, int greenButton = -1, int redButton = -1)
     {
         // This shows the dialog at once and never queues. Calling it while a dialog is open
         // overwrites that dialog's text, buttons and icon.
@@ -130,10 +130,10 @@ public class ModalManager : MonoBehaviour
         }
 
         // A null icon hides the image so the previous dialog's icon is not shown.
-        if(iconImage != null)
+        if(icon != null)
         {
             ImageIcon.gameObject.SetActive(true);
-            ImageIcon.sprite = iconImage;
+            ImageIcon.sprite = icon;
         }
         else
         {

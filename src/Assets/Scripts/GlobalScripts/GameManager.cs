@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Controllers;
 using Assets.Scripts.EnemyScripts;
 using Assets.Scripts.Enums;
 using Assets.Scripts.GlobalScripts.Broadcasting;
 using Assets.Scripts.GlobalScripts.Broadcasting.Events;
-using Assets.Scripts.KillableScripts;
 using Assets.Scripts.MenuScripts;
 using Assets.Scripts.Model;
 using UnityEngine;
