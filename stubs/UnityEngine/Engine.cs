@@ -23,6 +23,7 @@ namespace UnityEngine
         internal static readonly List<PendingInvoke> Invokes = new List<PendingInvoke>();
         internal static readonly List<AsyncOperation> PendingLoads = new List<AsyncOperation>();
         internal static readonly List<Rigidbody2D> Bodies = new List<Rigidbody2D>();
+        private static readonly Dictionary<string, MethodInfo> Methods = new Dictionary<string, MethodInfo>();
 
         /// <summary>Set by Application.Quit: the host stops.</summary>
         public static bool QuitRequested { get; internal set; }
@@ -121,20 +122,22 @@ namespace UnityEngine
         /// <summary>Calls a script's method by name, private too, as the engine's messages do.</summary>
         internal static void Call(MonoBehaviour target, string method, params object[] args)
         {
-            for (var type = target.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
+            var key = target.GetType().FullName + "." + method + "/" + args.Length;
+            if (!Methods.TryGetValue(key, out var m))
             {
-                var m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(x => x.Name == method && (x.GetParameters().Length == args.Length || x.GetParameters().Length == 0));
-                if (m == null) continue;
-                try
-                {
-                    m.Invoke(target, m.GetParameters().Length == 0 ? null : args);
-                }
-                catch (TargetInvocationException e)
-                {
-                    Debug.LogError(target.GetType().Name + "." + method + ": " + e.InnerException);
-                }
-                return;
+                for (var type = target.GetType(); m == null && type != typeof(MonoBehaviour); type = type.BaseType)
+                    m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .FirstOrDefault(x => x.Name == method && (x.GetParameters().Length == args.Length || x.GetParameters().Length == 0));
+                Methods[key] = m;
+            }
+            if (m == null) return;
+            try
+            {
+                m.Invoke(target, m.GetParameters().Length == 0 ? null : args);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogError(target.GetType().Name + "." + method + ": " + e.InnerException);
             }
         }
 

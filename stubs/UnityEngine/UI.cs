@@ -137,7 +137,11 @@ namespace UnityEngine.SceneManagement
             return load;
         }
 
-        internal static void Clear() { _active = -1; }
+        internal static void Clear()
+        {
+            _active = -1;
+            sceneLoaded = null;
+        }
     }
 }
 
