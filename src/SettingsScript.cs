@@ -11,10 +11,10 @@ public class SettingsScript : MonoBehaviour {
     public Toggle TutorialToggle;
 	// Use this for initialization
 	void Start () {
-		// With no stored value yet, sound and music default to on and the tutorial to off.
+		// With no stored value yet, sound, music and the tutorial default to on.
 		this.SoundToggle.isOn = PlayerPrefs.GetInt("SoundEnabled", 1) == 1;
 		
-		this.TutorialToggle.isOn = PlayerPrefs.GetInt("TutorialEnabled", 0) == 1;
+		this.TutorialToggle.isOn = PlayerPrefs.GetInt("TutorialEnabled", 1) == 1;
 		
 		this.MusicToggle.isOn = PlayerPrefs.GetInt("MusicEnabled", 1) == 1;
 		

@@ -117,7 +117,7 @@ namespace Assets.Scripts.MenuScripts
                                         UILeaderboardManager.Instance.HideLeaderboard();
                                         GameManager.Instance.GameState = Enums.GameStates.InTutorial;
                                         SceneLoaderManager.Instance.ShowLoadingScene(8);
-                                        GameManager.Instance.SetupNewGame(false);
+                                        GameManager.Instance.SetupNewGame(true);
                                     }, null, null, null, 2, 1);
                                 }, null, null, MarketIcon, 2, 1);
                             }, null, null, QuestIcon, 2, 1);
