@@ -67,9 +67,8 @@ namespace Assets.Scripts.Model
             QuestCompleted = true;
             if (AwardType == RewardTypes.COINS)
             {
-                // Coins are set rather than added, so a second coin quest before game-over
-                // replaces the first; game-over banks and clears this key.
-                PlayerPrefs.SetInt("RewardCoins", AwardAmount);
+                // Coins add up until game-over banks and clears this key.
+                PlayerPrefs.SetInt("RewardCoins", PlayerPrefs.GetInt("RewardCoins", 0) + AwardAmount);
             }else if (AwardType == RewardTypes.MULTIPLIER)
             {
                 int multiplier = PlayerPrefs.GetInt("RewardMultiplier", 0);
