@@ -96,6 +96,12 @@ namespace Example
             var second = other == null ? GameObject.FindGameObjectWithTag("Player") : Nearest(other, null);
             var first = Nearest(name, second);
             if (first == null || second == null) return false;
+            Touch(first, second);
+            return true;
+        }
+
+        public void Touch(GameObject first, GameObject second)
+        {
             Collider2D a = first.GetComponent<Collider2D>(), b = second.GetComponent<Collider2D>();
             if (a != null && a.isTrigger || b != null && b.isTrigger)
             {
@@ -107,7 +113,6 @@ namespace Example
                 first.SendMessage("OnCollisionEnter2D", new Collision2D { collider = b });
                 second.SendMessage("OnCollisionEnter2D", new Collision2D { collider = a });
             }
-            return true;
         }
 
         private static GameObject Nearest(string name, GameObject to)

@@ -243,14 +243,14 @@ namespace UnityStandardAssets._2D
             #endregion
 
             // Grounded is cleared each tick and set again only by a hit on a GroundEnv or
-            // NonGroundEnv collider inside the mask.
+            // NoneGroundEnv collider inside the mask.
             m_Grounded = false;
 
             // The player is grounded if a circlecast to the groundcheck position hits anything designated as ground
             Collider2D[] colliders = Physics2D.OverlapCircleAll(m_GroundCheck.position, k_GroundedRadius, m_WhatIsGround);
             for (int i = 0; i < colliders.Length; i++)
             {
-                if (colliders[i].gameObject.tag == "GroundEnv" || colliders[i].gameObject.tag == "NonGroundEnv")
+                if (colliders[i].gameObject.tag == "GroundEnv" || colliders[i].gameObject.tag == "NoneGroundEnv")
                 {
                     m_Grounded = true;
                     _doubleJumped = false;

@@ -56,9 +56,7 @@ namespace Assets.Scripts.LevelScripts
             {
                 Heart4.SetActive(true);
                 Heart4Back.SetActive(true);
-                // This takes the renderer from Heart4Back, not Heart4, unlike the other three
-                // hearts.
-                _heart4SR = Heart4Back.GetComponent<SpriteRenderer>();
+                _heart4SR = Heart4.GetComponent<SpriteRenderer>();
             }
             else
             {
