@@ -1,0 +1,109 @@
+using Assets.Scripts.Enums;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.Launch;
+
+namespace Game.Tests
+{
+    public class HudTests
+    {
+        [Fact]
+        public void HudShowsTheRunAndTheFriendToBeat()
+        {
+            var host = ToLevel(() =>
+            {
+                PlayerPrefs.SetString("name0", "Bo");
+                PlayerPrefs.SetString("userId0", "u2");
+                PlayerPrefs.SetString("score0", "5000");
+            });
+            host.Frames(50);
+            Manager.ChangePlayerHealth(-1);
+            host.Frames(1);
+
+            Assert.Equal(Manager.GetScore().ToString(), Text("Score"));
+            Assert.Equal((5000 - Manager.GetScore()).ToString(), Text("ToBeatText"));
+            Assert.Equal("Life Lost", Text("LifeLost"));
+            Assert.Equal(1, Find("Heart3").GetComponent<SpriteRenderer>().color.a);
+            Assert.Equal(0, Find("Heart2").GetComponent<SpriteRenderer>().color.a);
+        }
+
+        [Fact]
+        public void PauseStopsTheHeroUntilResumeAndHomeLeavesTheRun()
+        {
+            var host = ToLevel();
+            host.Frames(5);
+            host.Click("Pause");
+            Assert.Equal("Paused", DialogTitle);
+            float x = Manager.Player.transform.position.x;
+            host.Frames(5);
+            Assert.Equal(x, Manager.Player.transform.position.x);
+
+            host.Click("Resume");
+            host.Frames(5);
+            Assert.True(Manager.Player.transform.position.x > x);
+
+            host.Click("Pause");
+            host.Click("Home");
+            host.Frames(3);
+            Assert.Equal(1, Scene);
+        }
+    }
+
+    public class TutorialTests
+    {
+        private static Example.Host ToTutorial()
+        {
+            var host = ToMenu();
+            host.Click("Play");
+            host.Click("Tutorial");
+            host.Frames(3);
+            return host;
+        }
+
+        [Fact]
+        public void TutorialTriggersExplainOnceAndTheEndingOneEndsTheRun()
+        {
+            var host = ToTutorial();
+            Assert.Equal(8, Scene);
+            Assert.Equal(GameStates.InTutorial, Manager.GameState);
+
+            host.Touch("TutorialJump");
+            Assert.Equal("Jumping", DialogTitle);
+            float x = Manager.Player.transform.position.x;
+            host.Frames(3);
+            Assert.Equal(x, Manager.Player.transform.position.x);
+            host.Click("Understood");
+            host.Frames(3);
+            Assert.True(Manager.Player.transform.position.x > x);
+            host.Touch("TutorialJump");
+            Assert.Null(DialogTitle);
+
+            host.Touch("TutorialSlide");
+            host.Click("Quit Tutorial");
+            Assert.Equal("Quit?", DialogTitle);
+            host.Click("No");
+            Assert.Null(DialogTitle);
+
+            host.Touch("TutorialEnd");
+            host.Click("Okay Lets Stop!");
+            host.Frames(3);
+            Assert.Equal(3, Scene);
+        }
+
+        [Fact]
+        public void ALostLifeInTheTutorialIsExplainedBeforeTheHeroIsMovedToSafety()
+        {
+            var host = ToTutorial();
+            host.Frames(5);
+            Manager.ChangePlayerHealth(-1);
+            Assert.Equal("Life Lost", DialogTitle);
+            Assert.Equal("Player", Manager.Player.tag);
+
+            host.Click("Understood");
+            host.Frames(12);
+
+            Assert.Equal("Nothing", Manager.Player.tag);
+            Assert.True(Manager.Player.GetComponent<Rigidbody2D>().velocity.y > 0);
+        }
+    }
+}

@@ -1,0 +1,113 @@
+using System.Linq;
+using Assets;
+using Assets.Scripts;
+using Assets.Scripts.Enums;
+using Assets.Scripts.GlobalScripts.Broadcasting;
+using Assets.Scripts.LevelScripts;
+using Assets.Scripts.Model;
+using Example;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.Launch;
+
+namespace Game.Tests
+{
+    public class LevelTests
+    {
+        private static SpawnScript Spawner { get { return Object.FindObjectOfType<SpawnScript>(); } }
+
+        /// <summary>The newest section's end (the start ground's at first) reaches the spawner.</summary>
+        private static GameObject SpawnNext(Host host)
+        {
+            host.Frames(21);
+            var last = Spawner._lastSpawn ?? Find("StartGround");
+            host.Touch(last.transform.Find("GroundSpawnPoint").gameObject, Spawner.gameObject);
+            return Spawner._lastSpawn;
+        }
+
+        [Fact]
+        public void EachSpawnPointPlacesOneNextSectionAtTheSpawner()
+        {
+            var host = ToLevel();
+            var section = SpawnNext(host);
+
+            Assert.True(section.activeInHierarchy);
+            Assert.StartsWith("Easy", section.name);
+            Assert.Equal(Spawner.transform.position.x, section.transform.position.x, 3);
+
+            host.Frames(21);
+            host.Touch(Find("StartGround").transform.Find("GroundSpawnPoint").gameObject, Spawner.gameObject);
+            Assert.Same(section, Spawner._lastSpawn);
+        }
+
+        [Fact]
+        public void NoSecondSpawnWithinFourTenthsOfASecond()
+        {
+            var host = ToLevel();
+            var section = SpawnNext(host);
+
+            host.Frames(15);
+            host.Touch(section.transform.Find("GroundSpawnPoint").gameObject, Spawner.gameObject);
+
+            Assert.Same(section, Spawner._lastSpawn);
+        }
+
+        [Fact]
+        public void DifficultyTurnsMediumAfterThirtySeconds()
+        {
+            var host = ToLevel();
+            host.Frames(1490);
+            Assert.Equal(Difficulty.EASY, Manager.CurrentDifficulty);
+            host.Frames(20);
+            Assert.Equal(Difficulty.MEDIUM, Manager.CurrentDifficulty);
+            Assert.True(new[] { "Easy", "Medium" }.Any(SpawnNext(host).name.StartsWith));
+        }
+
+        [Fact]
+        public void EveryFewSectionsATurnSectionWaitsForTheTilt()
+        {
+            var host = ToLevel();
+            GameObject turn = null;
+            for (int i = 0; i < 12 && turn == null; i++)
+            {
+                var section = SpawnNext(host);
+                if (section.GetComponent<EnvironmentScript>().Tilted) turn = section;
+            }
+
+            Assert.NotNull(turn);
+            Assert.NotEqual(0, turn.transform.rotation.eulerAngles.z, 1);
+            Assert.True(Manager.GetAccelerationDownPossible() || Manager.GetAccelerationUpPossible());
+            var hint = Manager.GetAccelerationDownPossible() ? "TiltHint" : "TiltUpHint";
+            Assert.Equal(1, Find(hint).GetComponent<SpriteRenderer>().color.a);
+        }
+
+        [Fact]
+        public void ATiltTurnsTheRegisteredSectionsInTwentyStepsThenRestartsTheirHazards()
+        {
+            var host = ToLevel(() => Random.InitState(3));
+            var raised = 0;
+            Broadcaster.Instance.QuestInteractionEventHandler += (sender, e) => raised += e.QuestType == QuestType.TILTED ? 1 : 0;
+            GameObject turn = null;
+            for (int i = 0; i < 12 && turn == null; i++)
+            {
+                var section = SpawnNext(host);
+                if (section.GetComponent<EnvironmentScript>().Tilted) turn = section;
+            }
+            float angle = turn.transform.rotation.eulerAngles.z;
+
+            var enemy = turn.GetComponentInChildren<Assets.Scripts.EnemyScripts.BasicEnemyScript>().GetComponent<Rigidbody2D>();
+            Assert.Equal(0, enemy.gravityScale);
+
+            host.Key(KeyCode.Tab);
+            host.Frames(19);
+            Assert.True(turn.GetComponent<EnvironmentScript>().Tilted);
+            host.Frames(1);
+
+            Assert.False(turn.GetComponent<EnvironmentScript>().Tilted);
+            Assert.Equal(0, Mathf.Repeat(turn.transform.rotation.eulerAngles.z + 1, 360) - 1, 1);
+            Assert.NotEqual(0, angle, 1);
+            Assert.Equal(1, raised);
+            Assert.Equal(3, enemy.gravityScale);
+        }
+    }
+}
