@@ -15,13 +15,13 @@ namespace Assets {
 				Broadcaster.Instance.QuestObjectiveTriggered(QuestType.DOOR_SYSTEM_OPENED);
 					// RegisterScript must run before the first contact; the door system does this
 					// in its Awake.
-					_doorSystemScript.ButtonPushed();
+					_doorSystemScript.ButtonPushed(_doorSystemScript.DoorOpenerButton2 == gameObject ? 2 : 1);
 
 				}
 		}
 
 		/// <summary>
-		/// No button number is passed, so the system always receives the default, button 1.
+		/// The door system this button reports to, with its own button number.
 		/// </summary>
 		public void RegisterScript(DoorSystemScript script) {
 			_doorSystemScript = script;

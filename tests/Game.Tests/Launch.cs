@@ -73,5 +73,25 @@ namespace Game.Tests
         }
 
         public static GameManager Manager { get { return GameManager.Instance; } }
+
+        public static GameObject Hero { get { return Manager.Player.gameObject; } }
+
+        /// <summary>A pooled section, placed ahead of the hero and enabled as the spawner does.</summary>
+        public static GameObject Place(string section, float ahead = 2)
+        {
+            var go = Engine.SceneObjects().First(g => g.name == section + "(Clone)" && !g.activeSelf);
+            go.transform.position = Hero.transform.position + new Vector3(ahead, 0, 0);
+            go.SetActive(true);
+            return go;
+        }
+
+        /// <summary>A pooled object, enabled at the hero as the game's droppers do.</summary>
+        public static GameObject Pooled(Assets.Scripts.Enums.ObjectPoolType type)
+        {
+            var go = ObjectPoolingScript.Instance.GetObjectFromPool(type);
+            go.SetActive(true);
+            go.transform.position = Hero.transform.position;
+            return go;
+        }
     }
 }

@@ -60,7 +60,7 @@ namespace Game.Tests
             Assert.Equal(Difficulty.EASY, Manager.CurrentDifficulty);
             host.Frames(20);
             Assert.Equal(Difficulty.MEDIUM, Manager.CurrentDifficulty);
-            Assert.True(new[] { "Easy", "Medium" }.Any(SpawnNext(host).name.StartsWith));
+            Assert.Contains(new[] { "Easy", "Medium" }, SpawnNext(host).name.StartsWith);
         }
 
         [Fact]
