@@ -62,7 +62,7 @@ namespace Example
             pooling.HardEnvironments = new List<GameObject> { HardSection1(), HardSection2() };
             pooling.TestEnvironments = new List<GameObject>();
 
-            var ground = Obj("StartGround", null, "GroundEnv").At(10, -1);
+            var ground = Obj("FirstGround", null, "GroundEnv").At(10, -1);
             Renderer(ground);
             Box(ground, 40, 1, false);
             Obj("GroundSpawnPoint", ground).At(20, 1).AddComponent<GroundSpawnPointScript>();

@@ -20,7 +20,7 @@ namespace Game.Tests
         private static GameObject SpawnNext(Host host)
         {
             host.Frames(21);
-            var last = Spawner._lastSpawn ?? Find("StartGround");
+            var last = Spawner._lastSpawn ?? Find("FirstGround");
             host.Touch(last.transform.Find("GroundSpawnPoint").gameObject, Spawner.gameObject);
             return Spawner._lastSpawn;
         }
@@ -36,7 +36,7 @@ namespace Game.Tests
             Assert.Equal(Spawner.transform.position.x, section.transform.position.x, 3);
 
             host.Frames(21);
-            host.Touch(Find("StartGround").transform.Find("GroundSpawnPoint").gameObject, Spawner.gameObject);
+            host.Touch(Find("FirstGround").transform.Find("GroundSpawnPoint").gameObject, Spawner.gameObject);
             Assert.Same(section, Spawner._lastSpawn);
         }
 
