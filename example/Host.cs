@@ -38,13 +38,20 @@ namespace Example
                 case "touch":
                     var names = argument.Split(' ');
                     return Touch(names[0], names.Length > 1 ? names[1] : null) ? string.Empty : "nothing named " + argument + "\n";
+                case "leave":
+                    var left = argument.Split(' ');
+                    var first = Nearest(left[0], null);
+                    var second = left.Length > 1 ? Nearest(left[1], null) : GameObject.FindGameObjectWithTag("Player");
+                    if (first == null || second == null) return "nothing named " + argument + "\n";
+                    Leave(first, second);
+                    return string.Empty;
                 case "show":
                     return Show();
                 case "quit":
                     Application.Quit();
                     return string.Empty;
                 default:
-                    return "commands: frames N, click NAME, key NAME, touch NAME [OTHER], show, quit\n";
+                    return "commands: frames N, click NAME, key NAME, touch NAME [OTHER], leave NAME [OTHER], show, quit\n";
             }
         }
 
@@ -113,6 +120,13 @@ namespace Example
                 first.SendMessage("OnCollisionEnter2D", new Collision2D { collider = b });
                 second.SendMessage("OnCollisionEnter2D", new Collision2D { collider = a });
             }
+        }
+
+        /// <summary>The two stop touching: both get OnTriggerExit2D.</summary>
+        public void Leave(GameObject first, GameObject second)
+        {
+            first.SendMessage("OnTriggerExit2D", second.GetComponent<Collider2D>());
+            second.SendMessage("OnTriggerExit2D", first.GetComponent<Collider2D>());
         }
 
         private static GameObject Nearest(string name, GameObject to)

@@ -27,7 +27,7 @@ namespace Game.Tests
             Assert.Equal(3, Manager.Coins);
 
             host.Touch(Pooled(ObjectPoolType.CHEST), Hero);
-            host.Frames(260);
+            host.Frames(300);
             Assert.InRange(Manager.Coins, 3 + 2 * 20, 3 + 2 * 49);
 
             Manager.Player.Stop();

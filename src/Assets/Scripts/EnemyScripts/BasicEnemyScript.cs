@@ -64,6 +64,7 @@ namespace Assets.Scripts.EnemyScripts
             {
                 if (Shooter)
                 {
+                    if (_player == null) _player = GameManager.Instance.Player.gameObject;
                     _shotTimer += Time.deltaTime;
                     if (_shotTimer > SecondsPrShot)
                     {
