@@ -82,6 +82,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheExtraCoinsTalentDropsCoinsAtTheSpawnerEveryTwoSeconds()
+        {
+            var host = ToLevel(() => PlayerPrefs.SetInt(Assets.Scripts.GlobalScripts.TalentMapper.DoubleCoinTalentMapper(DoubleCoinsTalent.EXTRA_COINS), 1));
+            host.Frames(101);
+            host.Touch(Pooled(ObjectPoolType.DOUBLE_COIN), Hero);
+
+            host.Frames(1);
+            var coins = Object.FindObjectsOfType<CoinScript>().Where(c => System.Math.Abs(c.transform.position.x - Spawner.transform.position.x) < 0.2f).ToList();
+            Assert.Equal(3, coins.Count);
+            host.Frames(50);
+            Assert.Equal(3, Object.FindObjectsOfType<CoinScript>().Length);
+        }
+
+        [Fact]
+        public void ATiltTriggerReadiesItsSectionForTheTilt()
+        {
+            var host = ToLevel();
+            host.Frames(2);
+            var section = Place("EasySection1");
+
+            host.Touch(section.transform.Find("TiltTrigger").gameObject, Hero);
+            host.Key(KeyCode.Tab);
+            host.Frames(1);
+
+            Assert.NotEqual(0, section.transform.rotation.eulerAngles.z, 1);
+        }
+
+        [Fact]
         public void ATiltTurnsTheRegisteredSectionsInTwentyStepsThenRestartsTheirHazards()
         {
             var host = ToLevel(() => Random.InitState(3));
