@@ -86,8 +86,6 @@ namespace UnityEngine
         {
             if (clip != null) _playingUntil = Time.time + clip.length;
         }
-
-        public void Stop() { _playingUntil = -1; }
     }
 
     public class Rigidbody2D : Component
@@ -167,11 +165,6 @@ namespace UnityEngine
         public static void IgnoreCollision(Collider2D collider1, Collider2D collider2)
         {
             _ignored.Add(new KeyValuePair<Collider2D, Collider2D>(collider1, collider2));
-        }
-
-        public static bool IsIgnored(Collider2D collider1, Collider2D collider2)
-        {
-            return _ignored.Any(p => p.Key == collider1 && p.Value == collider2 || p.Key == collider2 && p.Value == collider1);
         }
     }
 

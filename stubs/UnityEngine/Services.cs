@@ -16,7 +16,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Space, Tab, LeftShift, LeftControl, LeftAlt, Return, Escape
+        None, Space, Tab, LeftShift, LeftControl, LeftAlt
     }
 
     public enum TouchPhase
@@ -30,11 +30,10 @@ namespace UnityEngine
         public Vector2 position { get; set; }
     }
 
-    /// <summary>Input as the host sets it: a pressed key lasts one frame, a held one until released.</summary>
+    /// <summary>Input as the host sets it: a pressed key is down, and held, for one frame.</summary>
     public static class Input
     {
         private static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> _held = new HashSet<KeyCode>();
         private static readonly HashSet<int> _mouseButtons = new HashSet<int>();
         public static List<Touch> Touches { get; } = new List<Touch>();
         public static Vector3 acceleration { get; set; }
@@ -42,12 +41,11 @@ namespace UnityEngine
         public static int touchCount { get { return Touches.Count; } }
         public static Touch GetTouch(int index) { return Touches[index]; }
         public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return _held.Contains(key) || _down.Contains(key); }
+        public static bool GetKey(KeyCode key) { return _down.Contains(key); }
         public static bool GetMouseButton(int button) { return _mouseButtons.Contains(button); }
 
         /// <summary>Presses the key for the next frame.</summary>
         public static void Press(KeyCode key) { _down.Add(key); }
-        public static void Hold(KeyCode key, bool held) { if (held) _held.Add(key); else _held.Remove(key); }
         public static void HoldMouseButton(int button, bool held) { if (held) _mouseButtons.Add(button); else _mouseButtons.Remove(button); }
 
         internal static void EndFrame() { _down.Clear(); }
@@ -55,7 +53,6 @@ namespace UnityEngine
         internal static void Clear()
         {
             _down.Clear();
-            _held.Clear();
             _mouseButtons.Clear();
             Touches.Clear();
             acceleration = Vector3.zero;
