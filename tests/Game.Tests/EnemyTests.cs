@@ -148,11 +148,13 @@ namespace Game.Tests
             host.Frames(1);
             Assert.True(enemy.GetComponent<Rigidbody2D>().velocity.x < -10);
 
-            host.Touch(Pooled(ObjectPoolType.BULLET), hole);
+            var bullet = Pooled(ObjectPoolType.BULLET);
+            host.Touch(bullet, hole);
             var coin = Pooled(ObjectPoolType.COIN);
             host.Touch(coin, hole);
             host.Touch(enemy, hole);
 
+            Assert.False(bullet.activeSelf);
             Assert.True(coin.activeSelf);
             Assert.False(enemy.activeSelf);
         }
