@@ -23,8 +23,16 @@ namespace Game.Tests
             return bullet;
         }
 
+        /// <summary>The hero's shot, fired with the shoot key once the cooldown has passed.</summary>
+        private static GameObject Shot(Example.Host host)
+        {
+            host.Frames(50);
+            host.Key(KeyCode.LeftShift);
+            return Object.FindObjectsOfType<ShotScript>().Single(s => s.Sender == Hero).gameObject;
+        }
+
         [Fact]
-        public void APlayerBulletKillsAnEnemyForPointsAndHitmanCoins()
+        public void TheHerosShotKillsAnEnemyForPointsAndHitmanCoinsAndAnEnemysShotDoesNot()
         {
             var host = ToLevel(() => PlayerPrefs.SetInt(TalentMapper.DoubleCoinTalentMapper(DoubleCoinsTalent.HITMAN), 1));
             var kills = 0;
@@ -32,11 +40,16 @@ namespace Game.Tests
             host.Frames(2);
             Manager.Player.Stop();
             host.Touch(Pooled(ObjectPoolType.DOUBLE_COIN), Hero);
+            var shot = Shot(host);
             var enemy = Place("EasySection2").GetComponentInChildren<BasicEnemyScript>().gameObject;
             Assert.True(enemy.GetComponent<Rigidbody2D>().velocity.x > 0);
             int score = Manager.GetScore();
+            var enemyShot = Pooled(ObjectPoolType.BULLET);
+            enemyShot.GetComponent<ShotScript>().TargetPlayer = true;
+            host.Touch(enemy, enemyShot);
+            Assert.True(enemy.activeSelf);
 
-            host.Touch(enemy, PlayerBullet());
+            host.Touch(enemy, shot);
 
             Assert.False(enemy.activeSelf);
             Assert.Equal(score + 100 * Manager.GetMultiplier(), Manager.GetScore());

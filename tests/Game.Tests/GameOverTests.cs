@@ -65,13 +65,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheExperienceBarFillsAndRollsOverWithTheMultiplier()
+        public void ASmallGainMovesTheExperienceBarAndRollsOverWithTheMultiplier()
         {
-            var host = ToGameOver(10000, 0);
+            var host = ToGameOver(240, 0, () => PlayerPrefs.SetInt("XP", 250));
             Assert.Equal("1 X ", Text("Multiplier"));
             host.Frames(5);
-            Assert.InRange(Find("ExperienceBar").GetComponent<Image>().fillAmount, 0.1f, 0.99f);
-            host.Frames(10);
+            Assert.InRange(Find("ExperienceBar").GetComponent<Image>().fillAmount, 0.84f, 0.99f);
+            host.Frames(50);
             Assert.Equal("2 X ", Text("Multiplier"));
         }
 

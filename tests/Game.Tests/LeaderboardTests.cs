@@ -30,6 +30,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALowerRunKeepsTheCachedBestAndIsNoHighscore()
+        {
+            var host = ToMenu(() => PlayerPrefs.SetInt("Score", 700));
+            UnityEngine.SceneManagement.SceneManager.LoadScene(3);
+            host.Click("No");
+            host.Click("Okay");
+            host.Frames(3);
+            Assert.Equal("700", Text("Highscore"));
+
+            PlayerPrefs.SetInt("Score", 500);
+            UnityEngine.SceneManagement.SceneManager.LoadScene(3);
+
+            Assert.Equal(string.Empty, Text("Highscore"));
+            Assert.Equal("700", PlayerPrefs.GetString("score0"));
+        }
+
+        [Fact]
         public void TheCacheReadsBackInOrderUntilAMissingName()
         {
             ToMenu();

@@ -40,6 +40,13 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ANewPlayersMenuShowsTheMultiplierOfOne()
+        {
+            ToMenu();
+            Assert.Equal("X1", Text("Multiplier"));
+        }
+
+        [Fact]
         public void DailyBonusComesOnAChangedDayOnly()
         {
             var host = ToMenu(() =>

@@ -90,19 +90,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void InvincibleTimeAddsUpOnlyWithLuckyYou()
+        public void WithLuckyYouASecondInvinciblePickupAddsItsTimeToWhatIsLeft()
         {
             var host = ToLevel(() => PlayerPrefs.SetInt(TalentMapper.InvinsibleTalentMapper(InvinsibleTalent.LUCKY_YOU), 1));
-            Manager.SetPlayerPowerUp(PowerUp.Invinsible, 10);
-            Manager.SetPlayerPowerUp(PowerUp.Invinsible, 4);
-            host.Frames(1);
-            Assert.Equal("9", Find("PowerUp1").GetComponentInChildren<Text>().text);
+            host.Frames(2);
+            host.Touch(Pooled(ObjectPoolType.INVINSIBLE), Hero);
+            host.Frames(50);
 
-            Manager.SetPowerUpBonusThroughTalent(InvinsibleTalent.LUCKY_YOU, PowerUp.Invinsible, -1);
-            Manager.SetPlayerPowerUp(PowerUp.Invinsible, 4);
+            host.Touch(Pooled(ObjectPoolType.INVINSIBLE), Hero);
             host.Frames(1);
 
-            Assert.Equal("13", Find("PowerUp1").GetComponentInChildren<Text>().text);
+            Assert.Equal("28", Find("PowerUp1").GetComponentInChildren<Text>().text);
         }
 
         [Fact]

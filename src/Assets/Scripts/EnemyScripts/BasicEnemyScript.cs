@@ -165,6 +165,12 @@ namespace Assets.Scripts.EnemyScripts
                 _rigidBody.velocity = new Vector2(_rigidBody.velocity.x * -1, _rigidBody.velocity.y);
         }
 
+        void OnTriggerEnter2D(Collider2D other)
+        {
+            if (other.tag == "Bullet" && !other.GetComponent<ShotScript>().TargetPlayer)
+                Kill();
+        }
+
         /// <summary>
         /// The hitman talent drops four coins in a 2 by 2 square at the enemy.
         /// </summary>

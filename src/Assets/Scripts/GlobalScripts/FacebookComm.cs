@@ -104,14 +104,14 @@ namespace Assets.Scripts.GlobalScripts
             string userId = string.Empty;
             if (AccessToken.CurrentAccessToken == null)
             {
-                userId = PlayerPrefs.GetString("LatestLoggedInUserId");
+                userId = PlayerPrefs.GetString("LatestLoggedInUserId", "tmpUserId");
             }
             else
             {
                 userId = AccessToken.CurrentAccessToken.UserId;
             }
 
-            if (userId == PlayerPrefs.GetString("LatestLoggedInUserId"))
+            if (userId == PlayerPrefs.GetString("LatestLoggedInUserId", "tmpUserId"))
             {
                 LeaderboardObject cachedCompareObj = DataAccess.Instance.GetLeaderboardCache().FirstOrDefault(c => c.UserId == userId);
                 if (cachedCompareObj != null)

@@ -244,9 +244,8 @@ namespace Assets.Scripts.MenuScripts
         {
             if (_totalExperienceGain > _totalExperienceCounter)
             {      
-                // The integer division happens first, so a gain under 10 adds nothing and the bar
-                // never moves; the cast also drops fractions, so a frame can add 0.
-                int toAdd = (int) ((_totalExperienceGain/10)*Time.deltaTime * ProgressBarSpeed);  
+                // Rounded up, so any gain moves the bar.
+                int toAdd = Mathf.CeilToInt((_totalExperienceGain/10f)*Time.deltaTime * ProgressBarSpeed);  
                 _totalExperienceCounter += toAdd;
                 _currentXP += toAdd;
                 // Values above 1 mean a level-up; UpdateExperieceBar clamps and rolls over.

@@ -93,7 +93,7 @@ namespace Assets.Scripts.MenuScripts
             ScoreText.text = highscore.ToString();
             coins = PlayerPrefs.GetInt("TotalCoins");
             CoinsText.text = coins.ToString();
-            int multiplier = PlayerPrefs.GetInt("Multiplier");
+            int multiplier = PlayerPrefs.GetInt("Multiplier", 1);
             MultiplierText.text = "X" + multiplier.ToString();
 
             // The first launch grants one talent point, then offers a chained guide where any

@@ -71,6 +71,7 @@ namespace Assets.Scripts.LevelScripts.PowerUps
                 // one pickup.
                 if (GameManager.Instance.TalentDictionary[TalentMapper.InvinsibleTalentMapper(InvinsibleTalent.POWER_OVERWHELMING)])
                 {
+                    GameManager.Instance.SetPowerUpBonusThroughTalent(InvinsibleTalent.POWER_OVERWHELMING, PowerUp.Invinsible, -1);
                     //chance to crap out 0 - 10
                     if (Random.Range(0, 10) == 0)
                     {
@@ -168,6 +169,11 @@ namespace Assets.Scripts.LevelScripts.PowerUps
                 if (GameManager.Instance.TalentDictionary[TalentMapper.InvinsibleTalentMapper(InvinsibleTalent.HEADSTARTER)])
                 {
                     GameManager.Instance.SetPowerUpBonusThroughTalent(InvinsibleTalent.HEADSTARTER, PowerUp.Invinsible, -1);
+                }
+
+                if (GameManager.Instance.TalentDictionary[TalentMapper.InvinsibleTalentMapper(InvinsibleTalent.LUCKY_YOU)])
+                {
+                    GameManager.Instance.SetPowerUpBonusThroughTalent(InvinsibleTalent.LUCKY_YOU, PowerUp.Invinsible, -1);
                 }
 
                 // The pickup is parked off-screen and deactivated instead of destroyed, so the
