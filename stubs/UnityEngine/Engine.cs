@@ -80,7 +80,7 @@ namespace UnityEngine
             Invokes.Clear();
             PendingLoads.Clear();
             Bodies.Clear();
-            PlayerPrefs.DeleteAll();
+            PlayerPrefs.Clear();
             Input.Clear();
             Time.time = 0;
             Time.timeScale = 1;

@@ -2,6 +2,7 @@
 // time, input the host sets, screen, stored settings, application, logging, camera, web requests.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 
 namespace UnityEngine
@@ -66,16 +67,42 @@ namespace UnityEngine
         public static int height { get { return 1080; } }
     }
 
-    /// <summary>Stored settings, kept in memory for the session.</summary>
+    /// <summary>
+    /// Stored settings, kept in memory, and in a plain text file (a line a setting: key, type, value)
+    /// once the host names one, as a device keeps them between launches.
+    /// </summary>
     public static class PlayerPrefs
     {
         private static readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+        private static string _file;
         public static int GetInt(string key, int defaultValue = 0) { return _values.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
-        public static void SetInt(string key, int value) { _values[key] = value; }
+        public static void SetInt(string key, int value) { _values[key] = value; Save(); }
         public static string GetString(string key, string defaultValue = "") { return _values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
-        public static void SetString(string key, string value) { _values[key] = value; }
+        public static void SetString(string key, string value) { _values[key] = value; Save(); }
         public static bool HasKey(string key) { return _values.ContainsKey(key); }
-        public static void DeleteAll() { _values.Clear(); }
+
+        /// <summary>Reads the settings the file holds, and writes them there at each change.</summary>
+        public static void KeepIn(string file)
+        {
+            Clear();
+            if (File.Exists(file))
+                foreach (var line in File.ReadAllLines(file).Select(l => l.Split(new[] { '\t' }, 3)))
+                    _values[line[0]] = line[1] == "int" ? (object)int.Parse(line[2]) : line[2];
+            _file = file;
+        }
+
+        private static void Save()
+        {
+            if (_file != null)
+                File.WriteAllLines(_file, _values.Select(p => p.Key + "\t" + (p.Value is int ? "int" : "string") + "\t" + p.Value));
+        }
+
+        /// <summary>Forgets every setting, and the file, for a fresh start.</summary>
+        internal static void Clear()
+        {
+            _values.Clear();
+            _file = null;
+        }
     }
 
     public enum RuntimePlatform

@@ -20,14 +20,20 @@ namespace Game.Tests
     {
         public static Host Fresh(Action storedSettings = null)
         {
-            Engine.Reset();
-            typeof(Broadcaster).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            typeof(LeaderboardObject).GetField("LeaderboardObjectUpdatedEventHandler", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            StarSpawnerScript.Chance = 0;
+            Reset();
             storedSettings?.Invoke();
             var host = new Host();
             host.Start();
             return host;
+        }
+
+        /// <summary>A new engine and a new shared broadcaster, as a new launch has.</summary>
+        public static void Reset()
+        {
+            Engine.Reset();
+            typeof(Broadcaster).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(LeaderboardObject).GetField("LeaderboardObjectUpdatedEventHandler", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            StarSpawnerScript.Chance = 0;
         }
 
         /// <summary>A returning player at the main menu, with no dialog open.</summary>

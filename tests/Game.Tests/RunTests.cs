@@ -77,6 +77,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASwipeDownSlidesAndASwipeUpJumps()
+        {
+            var host = ToLevel();
+            var raised = Objectives();
+            host.Frames(25);
+
+            host.Swipe(Vector2.down);
+            Assert.Contains(QuestType.SLIDE, raised);
+            host.Frames(25);
+            host.Swipe(Vector2.up);
+
+            Assert.Contains(QuestType.JUMP, raised);
+            Assert.True(Hero.velocity.y > 0);
+        }
+
+        [Fact]
         public void OneDoubleJumpUntilGroundedAgainOnAnyGround()
         {
             var host = ToLevel();
