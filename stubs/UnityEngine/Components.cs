@@ -23,13 +23,12 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width, rect.height, 0)); } }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, name = "Sprite" };
+            return new Sprite { rect = rect, name = "Sprite" };
         }
     }
 
@@ -94,18 +93,16 @@ namespace UnityEngine
         public Vector2 velocity { get; set; }
         public float gravityScale { get; set; } = 1;
         public bool isKinematic { get; set; }
-        public float mass { get; set; } = 1;
 
         public void AddForce(Vector2 force)
         {
-            velocity = velocity + force / mass * Time.fixedDeltaTime;
+            velocity = velocity + force * Time.fixedDeltaTime;
         }
     }
 
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger { get; set; }
-        public Vector2 offset { get; set; }
         public abstract Bounds bounds { get; }
 
         internal Vector3 Scale
@@ -126,7 +123,7 @@ namespace UnityEngine
 
         public override Bounds bounds
         {
-            get { return new Bounds(transform.position + (Vector3)offset, new Vector3(size.x * Scale.x, size.y * Scale.y, 0)); }
+            get { return new Bounds(transform.position, new Vector3(size.x * Scale.x, size.y * Scale.y, 0)); }
         }
     }
 
@@ -136,7 +133,7 @@ namespace UnityEngine
 
         public override Bounds bounds
         {
-            get { return new Bounds(transform.position + (Vector3)offset, new Vector3(2 * radius * Scale.x, 2 * radius * Scale.y, 0)); }
+            get { return new Bounds(transform.position, new Vector3(2 * radius * Scale.x, 2 * radius * Scale.y, 0)); }
         }
     }
 

@@ -187,7 +187,7 @@ namespace UnityEngine
 
         private static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
-            var copy = new GameObject(source.name) { tag = source.tag, layer = source.layer };
+            var copy = new GameObject(source.name) { tag = source.tag };
             map[source] = copy;
             map[source.transform] = copy.transform;
             if (!source.activeSelf) copy.SetActive(false);

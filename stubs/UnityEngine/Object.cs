@@ -87,8 +87,6 @@ namespace UnityEngine
         private bool _activeSelf = true;
         private Transform _transform;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -101,7 +99,6 @@ namespace UnityEngine
 
         public Transform transform { get { return _transform; } }
         public string tag { get; set; }
-        public int layer { get; set; }
         public bool activeSelf { get { return _activeSelf; } }
         public bool active { get { return activeInHierarchy; } }
         public GameObject gameObject { get { return this; } }
@@ -150,13 +147,12 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return _components.OfType<T>().FirstOrDefault(); }
-        public Component GetComponent(Type type) { return _components.FirstOrDefault(type.IsInstanceOfType); }
         public T[] GetComponents<T>() { return _components.OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>()
         {
-            return Engine.Tree(this, !includeInactive).SelectMany(g => g._components.OfType<T>()).ToArray();
+            return Engine.Tree(this, true).SelectMany(g => g._components.OfType<T>()).ToArray();
         }
 
         public T GetComponentInParent<T>()
@@ -198,7 +194,7 @@ namespace UnityEngine
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
         public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
     }

@@ -17,7 +17,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Space, Tab, LeftShift, LeftControl, LeftAlt
+        Space, Tab, LeftShift, LeftControl, LeftAlt
     }
 
     public enum TouchPhase
@@ -118,7 +118,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) { Console.WriteLine(message); }
         public static void LogError(object message) { Console.Error.WriteLine(message); }
     }
 
@@ -144,8 +143,7 @@ namespace UnityEngine
     /// <summary>No network here: every request is done at once and brings no texture.</summary>
     public class WWW
     {
-        public WWW(string url) { this.url = url; }
-        public string url { get; private set; }
+        public WWW(string url) { }
         public bool isDone { get { return true; } }
         public Texture2D texture { get { return null; } }
     }

@@ -8,32 +8,23 @@ namespace Game.Tests
     public class AudioTests
     {
         [Fact]
-        public void SoundsPlayByNameQueueAndFollowTheMuteSettings()
+        public void ARunStartsWithItsSoundAndEndsWithGameOverThenTheQueuedHighscore()
         {
-            var host = ToMenu(() => PlayerPrefs.SetInt("SoundEnabled", 0));
-            var sources = AudioManager.Instance.GetComponents<AudioSource>();
-            AudioSource effects = sources[0], music = sources[1];
-            Assert.True(effects.mute);
-            Assert.False(music.mute);
-            Assert.True(music.isPlaying);
+            var host = ToLevel();
+            var effects = AudioManager.Instance.GetComponents<AudioSource>()[0];
+            Assert.Equal("Start", effects.clip.name);
+            Assert.True(effects.isPlaying);
+            host.Frames(60);
+            Place("HardSection1");
 
-            AudioManager.Instance.Play("Reward");
-            Assert.Null(effects.clip);
+            host.Touch("KillerWall");
+            host.Frames(3);
+            Assert.Equal(3, Scene);
+            Assert.Equal("GameOver", effects.clip.name);
+            host.Frames(50);
 
-            AudioManager.Instance.UnmuteSoundEffects();
-            AudioManager.Instance.Play("Reward", 0.5f);
-            AudioManager.Instance.QueuePlay("Highscore");
-            Assert.Equal("Reward", effects.clip.name);
-            Assert.Equal(0.5f, effects.volume);
-            host.Frames(45);
-            Assert.Equal("Reward", effects.clip.name);
-            host.Frames(10);
             Assert.Equal("Highscore", effects.clip.name);
-
-            AudioManager.Instance.MuteBackgroundMusic();
-            Assert.True(music.mute);
-            AudioManager.Instance.UnmuteBackgroundMusic();
-            Assert.False(music.mute);
+            Assert.True(effects.isPlaying);
         }
     }
 }

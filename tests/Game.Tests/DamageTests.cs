@@ -67,13 +67,6 @@ namespace Game.Tests
             Assert.Equal(1, Manager.PlayerHealth);
             Assert.Equal(3, PlayerPrefs.GetInt("NumberOfVideos"));
             Assert.Equal(2, Scene);
-
-            host.Frames(20);
-            Manager.Player.StopDieAnimation();
-            Manager.PlayerHealth = 1;
-            Manager.ChangePlayerHealth(-1);
-            host.Frames(3);
-            Assert.Equal(3, Scene);
         }
 
         [Fact]

@@ -184,14 +184,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WormsWanderInsideTheirSection()
+        public void WormsWanderAndStartAgainAtTheirSpotWhenTheirSectionIsReused()
         {
-            var host = ToLevel();
+            var host = ToLevel(() => Random.InitState(1));
             host.Frames(2);
-            var worm = Place("HardSection1").transform.Find("Worm");
-            var start = worm.position;
+            var section = Place("HardSection1");
+            var worm = section.transform.Find("Worm");
+            var spot = worm.localPosition;
             host.Frames(60);
-            Assert.NotEqual(start, worm.position);
+            Assert.NotEqual(spot, worm.localPosition);
+
+            section.SetActive(false);
+            section.SetActive(true);
+
+            Assert.Equal(spot, worm.localPosition);
         }
     }
 }

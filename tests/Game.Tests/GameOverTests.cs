@@ -1,4 +1,3 @@
-using System.Reflection;
 using Assets.Scripts.GlobalScripts;
 using Assets.Scripts.MenuScripts;
 using UnityEngine;
@@ -91,19 +90,18 @@ namespace Game.Tests
         {
             var host = ToGameOver(1000, 40);
             Advertisement.SetReadyForTest(true, ShowResult.Finished);
-            host.Click("Yes");
-            Assert.Equal("Reward!", DialogTitle);
-
-            var script = Object.FindObjectOfType<GameOverScript>();
-            var first = (Reward)typeof(GameOverScript).GetField("_reward1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(script);
-            var second = (Reward)typeof(GameOverScript).GetField("_reward2", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(script);
-            Assert.NotEqual(first.RewardType, second.RewardType);
-
             int coins = PlayerPrefs.GetInt("TotalCoins");
+            Random.InitState(1);
+
+            host.Click("Yes");
+
+            Assert.Equal("Reward!", DialogTitle);
+            var offer = ModalManager.Instance.Description.text.Split('\n');
+            Assert.Equal("Reward #1: Double your coins from this run", offer[1]);
+            Assert.Equal("Reward #2: You gain 6 multiplier in your next run", offer[3]);
             host.Click("Reward #1");
-            if (first.RewardType == RewardTypes.COINS) Assert.Equal(coins + 40, PlayerPrefs.GetInt("TotalCoins"));
-            if (first.RewardType == RewardTypes.MULTIPLIER) Assert.Equal(first.Amount, PlayerPrefs.GetInt("BoostedMultiplier"));
-            if (first.RewardType == RewardTypes.LEVEL) Assert.Equal(3, PlayerPrefs.GetInt("Multiplier"));
+            Assert.Equal("Coins Awarded!", DialogTitle);
+            Assert.Equal(coins + 40, PlayerPrefs.GetInt("TotalCoins"));
         }
 
         [Fact]

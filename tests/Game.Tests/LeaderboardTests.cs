@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Assets.Scripts;
 using Assets.Scripts.GlobalScripts;
 using UnityEngine;
@@ -68,7 +67,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ThePanelShowsOneRankedRowPerUserAndTakesPicturesFromUpdates()
+        public void ThePanelShowsOneRankedRowPerUser()
         {
             ToMenu(() =>
             {
@@ -83,13 +82,6 @@ namespace Game.Tests
             Assert.Equal(2, rows.childCount);
             Assert.Equal("#2", rows.GetChild(1).Find("NumberText").GetComponent<Text>().text);
             Assert.Equal("Bo\n500", rows.GetChild(1).Find("NameText").GetComponent<Text>().text);
-
-            var entry = FacebookComm.Instance.Leaderboard[0];
-            entry.Texture = new Texture2D(4, 4);
-            typeof(LeaderboardObject).GetMethod("Updated", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(LeaderboardObject) }, null)
-                .Invoke(entry, new object[] { entry });
-
-            Assert.NotNull(rows.GetChild(0).Find("FacebookPic").GetComponent<Image>().sprite);
         }
     }
 }

@@ -41,6 +41,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APooledSectionPlacedAgainSpawnsTheNextOneAgain()
+        {
+            var host = ToLevel();
+            var section = SpawnNext(host);
+            var next = SpawnNext(host);
+            section.SetActive(false);
+            section.SetActive(true);
+
+            host.Frames(21);
+            host.Touch(section.transform.Find("GroundSpawnPoint").gameObject, Spawner.gameObject);
+
+            Assert.NotSame(next, Spawner._lastSpawn);
+        }
+
+        [Fact]
         public void NoSecondSpawnWithinFourTenthsOfASecond()
         {
             var host = ToLevel();
@@ -61,24 +76,6 @@ namespace Game.Tests
             host.Frames(20);
             Assert.Equal(Difficulty.MEDIUM, Manager.CurrentDifficulty);
             Assert.Contains(new[] { "Easy", "Medium" }, SpawnNext(host).name.StartsWith);
-        }
-
-        [Fact]
-        public void EveryFewSectionsATurnSectionWaitsForTheTilt()
-        {
-            var host = ToLevel();
-            GameObject turn = null;
-            for (int i = 0; i < 12 && turn == null; i++)
-            {
-                var section = SpawnNext(host);
-                if (section.GetComponent<EnvironmentScript>().Tilted) turn = section;
-            }
-
-            Assert.NotNull(turn);
-            Assert.NotEqual(0, turn.transform.rotation.eulerAngles.z, 1);
-            Assert.True(Manager.GetAccelerationDownPossible() || Manager.GetAccelerationUpPossible());
-            var hint = Manager.GetAccelerationDownPossible() ? "TiltHint" : "TiltUpHint";
-            Assert.Equal(1, Find(hint).GetComponent<SpriteRenderer>().color.a);
         }
 
         [Fact]
@@ -122,6 +119,8 @@ namespace Game.Tests
                 if (section.GetComponent<EnvironmentScript>().Tilted) turn = section;
             }
             float angle = turn.transform.rotation.eulerAngles.z;
+            var hint = Manager.GetAccelerationDownPossible() ? "TiltHint" : "TiltUpHint";
+            Assert.Equal(1, Find(hint).GetComponent<SpriteRenderer>().color.a);
 
             var enemy = turn.GetComponentInChildren<Assets.Scripts.EnemyScripts.BasicEnemyScript>().GetComponent<Rigidbody2D>();
             Assert.Equal(0, enemy.gravityScale);

@@ -33,8 +33,9 @@ namespace Game.Tests
             Manager.Player.Stop();
             score = Manager.GetScore();
             for (int i = 0; i < 3; i++) Manager.StarCollected();
-            Assert.Equal(0, Manager.GetStars() % 3);
+            Assert.Equal(3, Manager.GetStars());
             host.Frames(76);
+            Assert.Equal(0, Manager.GetStars());
             Assert.Equal((int)(score * 1.25f), Manager.GetScore());
             Assert.Equal(StarSpawnerScript.StartChance, StarSpawnerScript.Chance);
         }

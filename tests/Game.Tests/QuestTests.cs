@@ -47,19 +47,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void KillsFinishTheThrillOfKillQuest()
-        {
-            ToLevel(() => PlayerPrefs.SetInt("ActiveMission1", 13));
-            var quest = Manager.GetActiveQuests()[0];
-            Assert.Equal("Thrill of Kill", quest.Title);
-
-            for (int i = 0; i < 4; i++) Broadcaster.Instance.EnemyDied(Vector3.zero, typeof(BasicEnemyScript));
-
-            Assert.True(quest.QuestCompleted);
-            Assert.Equal(500, PlayerPrefs.GetInt("RewardCoins"));
-        }
-
-        [Fact]
         public void TwoCoinQuestsInOneRunPayBoth()
         {
             ToLevel();

@@ -29,7 +29,10 @@ namespace Assets.Scripts.GlobalScripts.Broadcasting
 
         public void QuestObjectiveTriggered(QuestType questType)
         {
-            if (QuestInteractionEventHandler != null) QuestInteractionEventHandler(this, new QuestInteractionEvent(questType));
+            if (QuestInteractionEventHandler != null)
+            {
+                QuestInteractionEventHandler(this, new QuestInteractionEvent(questType));
+            }
         }
 
         /// <summary>
@@ -37,38 +40,59 @@ namespace Assets.Scripts.GlobalScripts.Broadcasting
         /// </summary>
         public void EnemyDied(Vector3 position, Type enemyType)
         {
-            if (EnemyDiedEventHandler != null) EnemyDiedEventHandler(this, new EnemyDiedEvent(position, enemyType));
+            if (EnemyDiedEventHandler != null)
+            {
+                EnemyDiedEventHandler(this, new EnemyDiedEvent(position, enemyType));
+            }
             QuestObjectiveTriggered(QuestType.ENEMY_KILLED);
         }
 
         public void MissionCompleted(Quest quest)
         {
-            if (MissionCompletedEventHandler != null) MissionCompletedEventHandler(this, new MissionEvent(quest));
+            if (MissionCompletedEventHandler != null)
+            {
+                MissionCompletedEventHandler(this, new MissionEvent(quest));
+            }
         }
 
         public void PickupHappened(InteractionEvent interactionEvent)
         {
-            if (PickupHappenedEventHandler != null) PickupHappenedEventHandler(this, interactionEvent);
+            if (PickupHappenedEventHandler != null)
+            {
+                PickupHappenedEventHandler(this, interactionEvent);
+            }
         }
 
         public void TiltAreNowReady()
         {
-            if (TiltReadyEventHandler != null) TiltReadyEventHandler(this, EventArgs.Empty);
+            if (TiltReadyEventHandler != null)
+            {
+                TiltReadyEventHandler(this, EventArgs.Empty);
+            }
         }
 
         public void TiltAreNotReadyAnymore()
         {
-            if (TiltNotAvailableAnymoreEventHandler != null) TiltNotAvailableAnymoreEventHandler(this, EventArgs.Empty);
+            if (TiltNotAvailableAnymoreEventHandler != null)
+            {
+                TiltNotAvailableAnymoreEventHandler(this, EventArgs.Empty);
+            }
         }
 
         public void TiltUpAreNowReady()
         {
-            if (TiltUpReadyEventHandler != null) TiltUpReadyEventHandler(this, EventArgs.Empty);
+            if (TiltUpReadyEventHandler != null)
+            {
+                TiltUpReadyEventHandler(this, EventArgs.Empty);
+            }
         }
 
         public void TiltUpAreNotReadyAnymore()
         {
-            if (TiltUpNotAvailableAnymoreEventHandler != null) TiltUpNotAvailableAnymoreEventHandler(this, EventArgs.Empty);
+            if (TiltUpNotAvailableAnymoreEventHandler != null)
+            {
+                TiltUpNotAvailableAnymoreEventHandler(this, EventArgs.Empty);
+            }
         }
     }
 }
