@@ -8,7 +8,7 @@ namespace Game.Tests
     public class AudioTests
     {
         [Fact]
-        public void ARunStartsWithItsSoundAndEndsWithGameOverThenTheQueuedHighscore()
+        public void ARunStartsWithItsSoundUnlessSoundIsOffAndEndsWithGameOverThenTheQueuedHighscore()
         {
             var host = ToLevel();
             var effects = AudioManager.Instance.GetComponents<AudioSource>()[0];
@@ -25,6 +25,17 @@ namespace Game.Tests
 
             Assert.Equal("Highscore", effects.clip.name);
             Assert.True(effects.isPlaying);
+
+            host = ToMenu(() => PlayerPrefs.SetInt("TutorialEnabled", 0));
+            host.Click("Settings");
+            host.Frames(3);
+            host.Click("SoundToggle");
+            host.Click("Exit");
+            host.Frames(3);
+            host.Click("Play");
+            host.Frames(3);
+            Assert.NotNull(Manager.Player);
+            Assert.NotEqual("Start", AudioManager.Instance.GetComponents<AudioSource>()[0].clip?.name);
         }
     }
 }

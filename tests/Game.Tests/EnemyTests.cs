@@ -71,19 +71,24 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ShootersFireAtTheHeroWithinFifteenUnits()
+        public void ShootersFireAtTheHeroWithinFifteenUnitsAndAReusedHeroShotCostsAHeart()
         {
             var host = ToLevel();
             host.Frames(2);
             Manager.Player.Stop();
-            var shooter = Place("MediumSection1").GetComponentsInChildren<BasicEnemyScript>().First(e => e.Shooter);
+            var heroShot = Shot(host);
+            host.Touch(Find("FirstGround"), heroShot);
+            Assert.False(heroShot.activeSelf);
+            var shooter = Place("HardSection2").GetComponentsInChildren<BasicEnemyScript>().First(e => e.Shooter);
             shooter.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
 
             host.Frames(60);
 
-            var shots = Object.FindObjectsOfType<ShotScript>().Where(s => s.TargetPlayer && s.Sender == null).ToList();
-            Assert.NotEmpty(shots);
-            Assert.True(shots[0].GetComponent<Rigidbody2D>().velocity.x < 0);
+            Assert.True(heroShot.activeSelf);
+            Assert.Equal(shooter.gameObject, heroShot.GetComponent<ShotScript>().Sender);
+            Assert.True(heroShot.GetComponent<Rigidbody2D>().velocity.x < 0);
+            host.Touch(heroShot, Hero);
+            Assert.Equal(2, Manager.PlayerHealth);
         }
 
         [Fact]

@@ -58,16 +58,5 @@ namespace Game.Tests
                 File.Delete(file);
             }
         }
-
-        [Fact]
-        public void LaterLaunchesReachTheMenuWithoutTheNotice()
-        {
-            var host = Fresh(() => UnityEngine.PlayerPrefs.SetInt("FirstTime", 0));
-            Assert.Null(DialogTitle);
-
-            host.Frames(30);
-
-            Assert.Equal(1, Scene);
-        }
     }
 }

@@ -13,7 +13,7 @@ namespace Game.Tests
     public class LeaderboardTests
     {
         [Fact]
-        public void ANewBestIsCachedOfflineAndShownOnTheMenu()
+        public void ANewBestIsCachedOfflineAndShownOnTheMenuAndALowerRunKeepsItAndIsNoHighscore()
         {
             var host = ToMenu(() => PlayerPrefs.SetInt("Score", 700));
             UnityEngine.SceneManagement.SceneManager.LoadScene(3);
@@ -26,16 +26,6 @@ namespace Game.Tests
             host.Click("Okay");
             host.Frames(3);
             Assert.Equal("LocalPlayer\n700", Text("NameText"));
-        }
-
-        [Fact]
-        public void ALowerRunKeepsTheCachedBestAndIsNoHighscore()
-        {
-            var host = ToMenu(() => PlayerPrefs.SetInt("Score", 700));
-            UnityEngine.SceneManagement.SceneManager.LoadScene(3);
-            host.Click("No");
-            host.Click("Okay");
-            host.Frames(3);
             Assert.Equal("700", Text("Highscore"));
 
             PlayerPrefs.SetInt("Score", 500);

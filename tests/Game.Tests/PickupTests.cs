@@ -105,7 +105,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheShieldRemovesHostileBulletsAndEnemies()
+        public void TheShieldRemovesHostileBulletsAndEnemiesOrWithPowerOverwhelmingSendsBulletsBack()
         {
             var host = ToLevel();
             host.Frames(2);
@@ -121,6 +121,19 @@ namespace Game.Tests
             Assert.False(bullet.activeSelf);
             Assert.False(enemy.activeSelf);
             Assert.Equal(3, Manager.PlayerHealth);
+
+            host = ToLevel(() => PlayerPrefs.SetInt(TalentMapper.InvinsibleTalentMapper(InvinsibleTalent.POWER_OVERWHELMING), 1));
+            host.Frames(2);
+            host.Touch(Pooled(ObjectPoolType.INVINSIBLE), Hero);
+            host.Frames(1);
+            bullet = Pooled(ObjectPoolType.BULLET);
+            bullet.GetComponent<Assets.Scripts.CharacterScripts.ShotScript>().TargetPlayer = true;
+            bullet.GetComponent<Rigidbody2D>().velocity = new Vector2(-5, 0);
+
+            host.Touch(bullet, Find("InvinsibleBubbleOnBoy"));
+
+            Assert.True(bullet.activeSelf);
+            Assert.Equal(new Vector2(15, 0), bullet.GetComponent<Rigidbody2D>().velocity);
         }
     }
 }

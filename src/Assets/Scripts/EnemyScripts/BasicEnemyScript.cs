@@ -219,6 +219,7 @@ namespace Assets.Scripts.EnemyScripts
             bullet.SetActive(true);
             bullet.GetComponent<Rigidbody2D>().velocity = direction;
             bullet.GetComponent<ShotScript>().TargetPlayer = true; // enemy always target player
+            bullet.GetComponent<ShotScript>().Sender = gameObject;
         }
 
         public void Stop()
