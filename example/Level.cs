@@ -46,6 +46,7 @@ namespace Example
             var bullet = Pickup("Bullet", "Bullet");
             bullet.AddComponent<ShotScript>().IgnoreList = new List<GameObject>();
             pooling.Bullet = bullet;
+            pooling.Arrow = Engine.Prefab("Arrow");
             pooling.Coin = Coin(Engine.Prefab("Coin"));
             pooling.Chest = Chest(Engine.Prefab("Chest"));
             pooling.Magnet = Pickup("Magnet", "Collectable");

@@ -10,7 +10,7 @@ public class ObjectPoolingScript : MonoBehaviour
     {
         get
         {
-            return _instance ?? (_instance = new ObjectPoolingScript());
+            return _instance ?? (_instance = FindObjectOfType<ObjectPoolingScript>());
         }
     }
 
@@ -82,8 +82,8 @@ public class ObjectPoolingScript : MonoBehaviour
         try
         {
             #region BAZI HATALARDAN OTURU YENİ LİSTE OLUŞTUR BOZULURSA
-            // Any missing key, empty list or destroyed entry rebuilds every pool from scratch.
-            // Earlier copies are not destroyed here and are no longer tracked.
+            // Any missing key or empty list rebuilds every pool from scratch. Earlier copies are
+            // not destroyed here and are no longer tracked. Destroyed entries are dropped.
             if (_poolObjectDictionary == null)
             {
                 CreatePoolDictionary();
@@ -98,13 +98,13 @@ public class ObjectPoolingScript : MonoBehaviour
             }
             else if (_poolObjectDictionary[type].Any(c => c == null))
             {
-                CreatePoolDictionary();
+                _poolObjectDictionary[type].RemoveAll(c => c == null);
             }
             #endregion
         }
         catch (Exception ex)
         {
-            Console.WriteLine(ex.Message);
+            Debug.LogError(ex.Message);
         }
 
         List<GameObject> objectList = _poolObjectDictionary[type];
@@ -130,17 +130,17 @@ public class ObjectPoolingScript : MonoBehaviour
                     environment = Instantiate(TestEnvironments[UnityEngine.Random.Range(0, TestEnvironments.Count)]);
                 }
 
-                if (type == ObjectPoolType.ENVIRONMENT_EASY)
+                else if (type == ObjectPoolType.ENVIRONMENT_EASY)
                 {
                     environment = Instantiate(EasyEnvironments[UnityEngine.Random.Range(0, EasyEnvironments.Count)]);
                 }
 
-                if (type == ObjectPoolType.ENVIRONMENT_MEDIUM)
+                else if (type == ObjectPoolType.ENVIRONMENT_MEDIUM)
                 {
                     environment = Instantiate(MediumEnvironments[UnityEngine.Random.Range(0, MediumEnvironments.Count)]);
                 }
 
-                if (type == ObjectPoolType.ENVIRONMENT_HARD)
+                else if (type == ObjectPoolType.ENVIRONMENT_HARD)
                 {
                     environment = Instantiate(HardEnvironments[UnityEngine.Random.Range(0, HardEnvironments.Count)]);
                 }
@@ -368,6 +368,13 @@ public class ObjectPoolingScript : MonoBehaviour
 
         #region
         var arrowPool = new List<GameObject>();
+        for (int i = 0; i < ArrowAmount; i++)
+        {
+            var obj = Instantiate(Arrow);
+            obj.SetActive(false);
+            arrowPool.Add(obj);
+        }
+        _poolObjectDictionary.Add(ObjectPoolType.ARROW, arrowPool);
         #endregion
 
         #region

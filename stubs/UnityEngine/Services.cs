@@ -140,12 +140,14 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>No network here: every request is done at once and brings no texture.</summary>
-    public class WWW
+    /// <summary>No network here: every request is done at once, fails and brings no texture.</summary>
+    public class WWW : IDisposable
     {
         public WWW(string url) { }
         public bool isDone { get { return true; } }
+        public string error { get { return "no network"; } }
         public Texture2D texture { get { return null; } }
+        public void Dispose() { }
     }
 
     public class AsyncOperation

@@ -70,6 +70,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnExtraLifeVideoThatIsNotReadyOrFailsEndsTheRun()
+        {
+            var host = ToLevel();
+            host.Frames(2);
+            Manager.PlayerHealth = 1;
+            Manager.ChangePlayerHealth(-1);
+            host.Click("Watch Video");
+            host.Frames(3);
+            Assert.Equal(3, Scene);
+
+            host = ToLevel();
+            host.Frames(2);
+            Advertisement.SetReadyForTest(true, ShowResult.Failed);
+            Manager.PlayerHealth = 1;
+            Manager.ChangePlayerHealth(-1);
+            host.Click("Watch Video");
+            Assert.Equal("Error", DialogTitle);
+            host.Click("Continue");
+            host.Frames(3);
+            Assert.Equal(3, Scene);
+        }
+
+        [Fact]
         public void WithoutTheVideoALostLastHeartEndsTheRun()
         {
             var host = ToLevel(() => PlayerPrefs.SetInt("NumberOfVideos", 4));

@@ -12,7 +12,7 @@ namespace Assets.Scripts
     {
         private static DataAccess _instance;
 
-        public static DataAccess Instance { get { return _instance ?? (_instance = new DataAccess()); } }
+        public static DataAccess Instance { get { return _instance ?? (_instance = FindObjectOfType<DataAccess>()); } }
 
         void Awake()
         {
@@ -40,6 +40,7 @@ namespace Assets.Scripts
                 PlayerPrefs.SetString("score" + i, lob.Score);
                 i++;
             }
+            PlayerPrefs.SetString("name" + i, "NotExisting");
         }
         public List<LeaderboardObject> GetLeaderboardCache()
         {

@@ -206,6 +206,7 @@ namespace Assets.Scripts.GlobalScripts
 
         private void FriendsCallback(IGraphResult result)
         {
+            if (result.ResultDictionary == null || !result.ResultDictionary.ContainsKey("data")) return;
             var dataList = (result.ResultDictionary["data"] as List<object>);
 
             foreach (var obj in dataList)
@@ -284,9 +285,9 @@ namespace Assets.Scripts.GlobalScripts
 
         private void FacebookScoreCallBack(IGraphResult result)
         {
-            // A response without "data" still marks the leaderboard ready, but listeners are not
-            // told of a change.
-            if (!result.ResultDictionary.ContainsKey("data"))
+            // A response without a result or "data" still marks the leaderboard ready, but
+            // listeners are not told of a change.
+            if (result.ResultDictionary == null || !result.ResultDictionary.ContainsKey("data"))
             {
                 _leaderboardReady = true;
                 return;
@@ -325,6 +326,7 @@ namespace Assets.Scripts.GlobalScripts
                 // listed once.
                 if (Leaderboard.Any(c=>c.UserId == lo.UserId))
                 {
+                    Leaderboard.Where(c => c.UserId == lo.UserId).ToList().ForEach(Destroy);
                     Leaderboard.RemoveAll(c => c.UserId == lo.UserId);
                 }
                 Leaderboard.Add(lo);

@@ -543,9 +543,9 @@ namespace Assets.Scripts.GlobalScripts
             }
             _activeMissions.Clear();
             // Positions in the reduced copies don't match _availableQuests, so the indices are
-            // looked up again by Title. The first quest with a matching title wins.
-            secondIndex = _availableQuests.FindIndex(c => c.Title == mission2.Title);
-            thirdIndex = _availableQuests.FindIndex(c => c.Title == mission3.Title);
+            // looked up again by the quest itself.
+            secondIndex = _availableQuests.IndexOf(mission2);
+            thirdIndex = _availableQuests.IndexOf(mission3);
             PlayerPrefs.SetInt("ActiveMission1", firstIndex);
             PlayerPrefs.SetInt("ActiveMission2", secondIndex);
             PlayerPrefs.SetInt("ActiveMission3", thirdIndex);
@@ -598,6 +598,7 @@ namespace Assets.Scripts.GlobalScripts
                 _player.AfterStop();
             }
             _activePowerUps = new Dictionary<PowerUp, float>();
+            _activeActivatableAbilities = new Dictionary<PowerUp, List<ActivatableAbility>>();
 
             if (!tutorial)
             {
@@ -867,6 +868,10 @@ namespace Assets.Scripts.GlobalScripts
                             Advertisement.Show(string.Empty, new ShowOptions { resultCallback = AdvertisementVideoCallback });
 
                         }
+                        else
+                        {
+                            EndGame();
+                        }
 
                         _showingEndGameDialog = false;
                     }, null, null, PlusOneHeart, 2);
@@ -897,12 +902,12 @@ namespace Assets.Scripts.GlobalScripts
                     break;
                 case ShowResult.Skipped:
                     ModalManager.Instance.ShowDialog("Skipped",
-                        "You skipped the advertisment video - you are not granted your reward", "Continue", delegate { });
+                        "You skipped the advertisment video - you are not granted your reward", "Continue", delegate { EndGame(); });
                     break;
                 case ShowResult.Failed:
                     ModalManager.Instance.ShowDialog("Error",
                         "Something went wrong in the advertisment view - you are not granted your reward",
-                        "Continue", delegate { }
+                        "Continue", delegate { EndGame(); }
                         );
                     break;
                 default:

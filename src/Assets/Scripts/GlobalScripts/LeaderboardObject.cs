@@ -67,13 +67,13 @@ namespace Assets.Scripts.GlobalScripts
             // while it runs.
             var www = new WWW(_photoUrl);
             while (!www.isDone) yield return null;
-            // Texture is replaced, and listeners get this entry, only when the download produced a
-            // texture.
-            if (www.texture != null)
+            // Texture is replaced, and listeners get this entry, only when the download succeeded.
+            if (string.IsNullOrEmpty(www.error))
             {
                 Texture = www.texture;
                 Updated(this);
             }
+            www.Dispose();
         }
 
         private void Updated()
