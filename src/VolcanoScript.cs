@@ -82,6 +82,7 @@ public class VolcanoScript : MonoBehaviour, IStoppableEnvironment
     public void StartAgain()
     {
         _stopped = false;
+        CancelInvoke("Shoot");
         //We don't want it to shoot right after coming back
         Invoke("Shoot", TimePrShot);
     }

@@ -24,7 +24,7 @@ public class WormWalkScript : MonoBehaviour {
 		int n = Random.Range(0, 10) - 5;
 		int m = Random.Range(0, 10) - 5;
 		this.Rigidbody.velocity = new Vector2(n, m);
-		this.Rigidbody.velocity.Normalize();
+		this.Rigidbody.velocity = this.Rigidbody.velocity.normalized;
 		this.Rigidbody.velocity *= this.Speed;
 		this._initialPosition = this.transform.localPosition;
 		BoxCollider2D boxcol = this.Container.GetComponent<BoxCollider2D>();
@@ -48,17 +48,17 @@ public class WormWalkScript : MonoBehaviour {
 		if(_timer > 2f)
 		{
 			_timer = 0f;
-			int n = Random.Range(0, 1);
+			int n = Random.Range(0, 2);
 			if(n == 0)
 			{
 				this.Rigidbody.velocity = new Vector2(Random.Range(-10, 10), Random.Range(-5, 5));
-				this.Rigidbody.velocity.Normalize();
+				this.Rigidbody.velocity = this.Rigidbody.velocity.normalized;
 				this.Rigidbody.velocity *= this.Speed;
 			}
 			else
 			{
 				this.Rigidbody.velocity = new Vector2(Random.Range(-5, 5), Random.Range(-10, 10));
-				this.Rigidbody.velocity.Normalize();
+				this.Rigidbody.velocity = this.Rigidbody.velocity.normalized;
 				this.Rigidbody.velocity *= this.Speed;
 			}
 		}

@@ -58,7 +58,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) { _parameters[name] = value; }
         public bool GetBool(string name) { return _parameters.TryGetValue(name, out var v) && (bool)v; }
         public void SetFloat(string name, float value) { _parameters[name] = value; }
-        public void SetInteger(string name, int value) { _parameters[name] = value; }
     }
 
     public class AudioClip : Object

@@ -229,6 +229,11 @@ namespace UnityEngine
             Engine.Invokes.Add(new Engine.PendingInvoke { Target = this, Method = methodName, Due = Time.time + time });
         }
 
+        public void CancelInvoke(string methodName)
+        {
+            Engine.Invokes.RemoveAll(i => i.Target == this && i.Method == methodName);
+        }
+
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine.MoveNext()) _coroutines.Add(routine);

@@ -71,6 +71,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnEnemyTurnsAtAWallAndFacesItsWalkAgainWhenItsSectionIsReused()
+        {
+            var host = ToLevel();
+            host.Frames(2);
+            var section = Place("EasySection2");
+            var enemy = section.GetComponentInChildren<BasicEnemyScript>().gameObject;
+            host.Touch(enemy, Find("FirstGround"));
+            host.Frames(1);
+            Assert.True(enemy.GetComponent<Rigidbody2D>().velocity.x < 0);
+            Assert.True(enemy.transform.TransformDirection(new Vector3(1, 0, 0)).x < 0);
+
+            section.SetActive(false);
+            section.SetActive(true);
+            host.Frames(1);
+
+            Assert.True(enemy.GetComponent<Rigidbody2D>().velocity.x > 0);
+            Assert.True(enemy.transform.TransformDirection(new Vector3(1, 0, 0)).x > 0);
+        }
+
+        [Fact]
         public void ShootersFireAtTheHeroWithinFifteenUnitsAndAReusedHeroShotCostsAHeart()
         {
             var host = ToLevel();
@@ -134,6 +154,11 @@ namespace Game.Tests
             volcano.StartAgain();
             host.Frames(51);
             Assert.Equal(2, Object.FindObjectsOfType<ShotScript>().Count(s => s.Sender == volcano.gameObject));
+
+            volcano.Stop();
+            volcano.StartAgain();
+            host.Frames(150);
+            Assert.Equal(5, Object.FindObjectsOfType<ShotScript>().Count(s => s.Sender == volcano.gameObject));
         }
 
         [Fact]
@@ -198,6 +223,7 @@ namespace Game.Tests
             var spot = worm.localPosition;
             host.Frames(60);
             Assert.NotEqual(spot, worm.localPosition);
+            Assert.Equal(2, worm.GetComponent<Rigidbody2D>().velocity.magnitude, 3);
 
             section.SetActive(false);
             section.SetActive(true);

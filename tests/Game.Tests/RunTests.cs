@@ -86,6 +86,17 @@ namespace Game.Tests
             host.Swipe(Vector2.down);
             Assert.Contains(QuestType.SLIDE, raised);
             host.Frames(25);
+            var start = new Vector2(Screen.width / 2f, Screen.height / 2f);
+            var down = start + Vector2.down * Screen.height * 0.2f;
+            var held = new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Moved }.Concat(Enumerable.Repeat(TouchPhase.Stationary, 10)).ToList();
+            for (int i = 0; i < held.Count; i++)
+            {
+                Input.Touches.Add(new Touch { phase = held[i], position = i < 2 ? start : down });
+                host.Frames(1);
+                Input.Touches.Clear();
+            }
+            Assert.True(Hero.GetComponent<Animator>().GetBool("Crouch"));
+            host.Frames(25);
             host.Swipe(Vector2.up);
 
             Assert.Contains(QuestType.JUMP, raised);

@@ -143,7 +143,7 @@ namespace UnityStandardAssets._2D
 
                 // The first qualifying frame records the start position. Later frames measure the
                 // offset from it.
-                bool slipped = _slippedSinceLastSwipe && Input.GetTouch(0).phase == TouchPhase.Moved;
+                bool slipped = _slippedSinceLastSwipe && (Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(0).phase == TouchPhase.Stationary);
                 bool recentlySwiped = Input.GetTouch(0).phase == TouchPhase.Ended && _swiping;
                 //if the finger slipped between the two slide times or if more that one is making sure he uses a finger to finger swipe (no slide into the next)
                 if (slipped || recentlySwiped)

@@ -462,7 +462,7 @@ namespace UnityStandardAssets._2D
             _immuneSpeed = 20f;
 
             //Stop or jumping animation
-            m_Anim.SetInteger("vSpeed", 0);
+            m_Anim.SetFloat("vSpeed", 0);
 
             // In the tutorial the same steps wait until the dialog is confirmed.
             if (GameManager.Instance.GameState == GameStates.InTutorial)
@@ -573,7 +573,7 @@ namespace UnityStandardAssets._2D
         /// </summary>
         internal void StopDieAnimation()
         {
-            m_Anim.SetFloat("vSpeed", m_Rigidbody2D.velocity.x);
+            m_Anim.SetFloat("vSpeed", m_Rigidbody2D.velocity.y);
             //Enable collision
             var collider2Ds = GetComponents<Collider2D>();
             foreach (var collider2D in collider2Ds)
@@ -615,7 +615,7 @@ namespace UnityStandardAssets._2D
             Stop();
 
             //Stop or jumping animation
-            m_Anim.SetInteger("vSpeed", 0);
+            m_Anim.SetFloat("vSpeed", 0);
 
             //Disable collision untill safe again
             var collider2Ds = GetComponents<Collider2D>();
@@ -625,6 +625,7 @@ namespace UnityStandardAssets._2D
             }
 
             //Create a deathcollider, so the character will not destroy the invisible destroyer, if in a hole
+            Destroy(_deathCollider);
             _deathCollider = gameObject.AddComponent<BoxCollider2D>();
             _deathCollider.isTrigger = true;
 

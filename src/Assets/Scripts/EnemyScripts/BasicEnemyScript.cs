@@ -139,6 +139,9 @@ namespace Assets.Scripts.EnemyScripts
             }
 
             StartAgain();
+            _xVelLastFrame = _rigidBody.velocity.x;
+            if (_xVelLastFrame < 0)
+                Flip();
         }
 
         void OnCollisionEnter2D(Collision2D col)
