@@ -209,25 +209,24 @@ namespace Assets {
 		}
 
 		/// <summary>
-		/// The end point is measured again from the door's current position, so a door that has
-		/// partly opened can slide a further full LengthOfSlide.
+		/// The end point is measured again from the door's closed position, as in Awake.
 		/// </summary>
 		public void StartAgain() {
 
 			if(SlideDirection == Direction.UP) {
-					_endPosition = new Vector3(Door.transform.localPosition.x, Door.transform.localPosition.y + LengthOfSlide, 0);
+					_endPosition = new Vector3(_doorInitialPosition.x, _doorInitialPosition.y + LengthOfSlide, 0);
 				}
 
 			if(SlideDirection == Direction.DOWN) {
-					_endPosition = new Vector3(Door.transform.localPosition.x, Door.transform.localPosition.y - LengthOfSlide, 0);
+					_endPosition = new Vector3(_doorInitialPosition.x, _doorInitialPosition.y - LengthOfSlide, 0);
 				}
 
 			if(SlideDirection == Direction.RIGHT) {
-					_endPosition = new Vector3(Door.transform.localPosition.x + LengthOfSlide, Door.transform.localPosition.y, 0);
+					_endPosition = new Vector3(_doorInitialPosition.x + LengthOfSlide, _doorInitialPosition.y, 0);
 				}
 
 			if(SlideDirection == Direction.LEFT) {
-					_endPosition = new Vector3(Door.transform.localPosition.x - LengthOfSlide, Door.transform.localPosition.y, 0);
+					_endPosition = new Vector3(_doorInitialPosition.x - LengthOfSlide, _doorInitialPosition.y, 0);
 				}
 		}
 	}

@@ -37,6 +37,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASpikeBlockHurtsAgainWhenItsSectionIsReused()
+        {
+            var host = ToLevel();
+            host.Frames(2);
+            var section = Place("EasySection2");
+            host.Touch("Spikes");
+            section.SetActive(false);
+            section.SetActive(true);
+            host.Frames(14);
+            var safe = new GameObject("SafePlaceTrigger");
+            safe.AddComponent<BoxCollider2D>().isTrigger = true;
+            host.Touch(safe, Hero);
+            host.Frames(2);
+
+            host.Touch("Spikes");
+
+            Assert.Equal(1, Manager.PlayerHealth);
+        }
+
+        [Fact]
         public void TheKillerWallEndsTheRunAndStoresItsResult()
         {
             var host = ToLevel();

@@ -28,6 +28,10 @@ namespace Game.Tests
             Assert.True(system.Find("DoorButton1Used").gameObject.activeSelf);
             Assert.InRange(door.localPosition.y - start, 4, 4.1f);
             Assert.Equal(Vector2.zero, door.GetComponent<Rigidbody2D>().velocity);
+
+            system.GetComponent<Assets.DoorSystemScript>().StartAgain();
+            host.Frames(70);
+            Assert.InRange(door.localPosition.y - start, 4, 4.1f);
         }
 
         [Fact]

@@ -162,6 +162,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APulsingHazardReachesAsFarAsItsSpriteShows()
+        {
+            var host = ToLevel();
+            host.Frames(2);
+            var pulse = Place("MediumSection2").transform.Find("PulsingHazard");
+            host.Frames(1);
+            Assert.Equal(pulse.GetComponent<SpriteRenderer>().sprite.bounds.size.x / 2, pulse.GetComponent<CircleCollider2D>().radius, 3);
+        }
+
+        [Fact]
         public void MovingBlocksTurnAtTheirLimitsAndOnTouchOnesStartWhenTouched()
         {
             var host = ToLevel();

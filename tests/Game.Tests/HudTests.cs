@@ -21,6 +21,9 @@ namespace Game.Tests
 
             Assert.Equal(Manager.GetScore().ToString(), Text("Score"));
             Assert.Equal((5000 - Manager.GetScore()).ToString(), Text("ToBeatText"));
+            Manager.IncreasePlayerScore(5000);
+            host.Frames(1);
+            Assert.Null(Find("ToBeat"));
             Assert.Equal("Life Lost", Text("LifeLost"));
             Assert.Equal(1, Find("Heart3").GetComponent<SpriteRenderer>().color.a);
             Assert.Equal(0, Find("Heart2").GetComponent<SpriteRenderer>().color.a);

@@ -66,10 +66,8 @@ namespace Assets.Scripts.LevelScripts {
 						}
 
 					_rigidbody.velocity = delta;
-					// The velocity property returns a copy, so this call does not change the
-					// speed, and the pull grows with distance, e.g. 4 units away gives 12, or 60
-					// when the player is to the right.
-					_rigidbody.velocity.Normalize();
+					// The pull is 3, or 15 when the player is to the right.
+					_rigidbody.velocity = _rigidbody.velocity.normalized;
 					_rigidbody.velocity *= 3;
 
 					if(playerPosition.x > gameObject.transform.position.x) {

@@ -111,14 +111,16 @@ namespace Assets.Scripts.LevelScripts
             UpdateHearts();
             UpdateCoins();
             UpdateToBeat();
-            // _timer grows by deltaTime on every OnGUI call, so with several GUI events per frame
-            // the 10 second switch comes early.
             if (_timer < 10)
                 UpdateBoosterMenu();
             else
             {
                 UpdateAbilities();
             }
+        }
+
+        private void Update()
+        {
             _timer += Time.deltaTime;
         }
 
@@ -151,6 +153,7 @@ namespace Assets.Scripts.LevelScripts
                             break;
                         }
                     }
+                    if (_scoreToBeat <= score) ToBeatPanel.SetActive(false);
                 }
                 else
                 {

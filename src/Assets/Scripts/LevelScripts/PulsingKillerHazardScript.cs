@@ -52,7 +52,7 @@ namespace Assets.Scripts.LevelScripts
                     gameObject.transform.localScale.y * .95f, 1);
             }
             // The collider radius is taken from the sprite's bounds on every step.
-            _collider.radius = _renderer.sprite.bounds.size.x;
+            _collider.radius = _renderer.sprite.bounds.extents.x;
         }
 
         private void OnTriggerEnter2D(Collider2D other)

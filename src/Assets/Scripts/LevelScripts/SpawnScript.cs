@@ -42,8 +42,8 @@ namespace Assets.Scripts.LevelScripts
             if (GameManager.Instance.CurrentDifficulty == Difficulty.EASY) //In easy we do not want to to medium/hard level objects initially
             {
                 // The timer starts ahead on higher difficulties so the switch in Update does not
-                // drop them back: 60 is already past the medium threshold of 30, and 90 sits one
-                // second short of the hard threshold of 91.
+                // drop them back: 60 is already past the medium threshold of 30, and 91 reaches
+                // the hard threshold of 91 at the first update.
                 _timer = 00;
             }
             else if (GameManager.Instance.CurrentDifficulty == Difficulty.MEDIUM)
@@ -52,7 +52,7 @@ namespace Assets.Scripts.LevelScripts
             }
             else
             {
-                _timer = 90;
+                _timer = 91;
             }
             _timeToMedium = 30;
             _timeToHard = 91;

@@ -7,9 +7,12 @@ namespace Assets.Scripts.LevelScripts
 
         private bool _hitPlayerAlready = false;
 
+        void OnEnable () {
+            _hitPlayerAlready = false;
+        }
+
         void OnCollisionEnter2D (Collision2D other) {
-            // The flag is never reset here, so each block deals damage only once while this
-            // component lives.
+            // Each block deals damage only once until it is enabled again.
             if (other.gameObject.tag == "Player" && !_hitPlayerAlready && GameManager.Instance.Player.IsAlive) {
                 _hitPlayerAlready = true;
                 GameManager.Instance.ChangePlayerHealth(-1);

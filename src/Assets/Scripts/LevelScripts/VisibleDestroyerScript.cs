@@ -45,7 +45,7 @@ namespace Assets.Scripts.LevelScripts
                 Player = GameObject.FindGameObjectWithTag("Player");
                 // The horizontal gap at first sight of the player is kept as the distance this
                 // object trails behind.
-                _standardOffset = Math.Abs(Math.Abs(Player.transform.position.x) - Math.Abs(_rigidbody2D.transform.position.x));
+                _standardOffset = Math.Abs(Player.transform.position.x - _rigidbody2D.transform.position.x);
             }
 
             if (_stopped)

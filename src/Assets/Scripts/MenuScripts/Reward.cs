@@ -22,7 +22,7 @@ namespace Assets.Scripts.MenuScripts
         {
              string text = string.Empty;
             // LEVEL is shown as "multiplier"; other types use the lowercased enum name.
-            string rewardTypeString = RewardType != RewardTypes.LEVEL ? RewardType.ToString().ToLower() : " multiplier"; 
+            string rewardTypeString = RewardType != RewardTypes.LEVEL ? RewardType.ToString().ToLower() : "multiplier"; 
             if (RewardType == RewardTypes.COINS)
             {
                 // Coins always show this fixed text, since the coin amount equals the run's coins.

@@ -35,9 +35,8 @@ namespace Assets.Scripts.LevelScripts.PowerUps
                         return;
                     }
                     _rigidbody.velocity = direction;
-                    // velocity returns a copy, so Normalize here does not change the rigidbody.
-                    // The speed ends up as distance times 3, or times 15 when the player is ahead.
-                    _rigidbody.velocity.Normalize();
+                    // The speed ends up as 3, or 15 when the player is ahead.
+                    _rigidbody.velocity = _rigidbody.velocity.normalized;
                     _rigidbody.velocity *= 3;
 
                     if (playerPosition.x > gameObject.transform.position.x)

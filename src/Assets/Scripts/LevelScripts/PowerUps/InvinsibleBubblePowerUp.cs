@@ -34,7 +34,7 @@ namespace Assets.Scripts.LevelScripts.PowerUps
                     return;
                 }
                 _rigidbody.velocity = dist;
-                _rigidbody.velocity.Normalize();
+                _rigidbody.velocity = _rigidbody.velocity.normalized;
                 _rigidbody.velocity *= 3;
                 // When the player is to the right of the pickup, the speed is scaled by a further
                 // 5 so the pickup can keep up with the player.

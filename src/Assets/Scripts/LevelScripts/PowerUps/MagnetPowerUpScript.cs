@@ -32,7 +32,7 @@ namespace Assets.Scripts.LevelScripts.PowerUps
                     return;
                 }
                 _rigidbody.velocity = dist;
-                _rigidbody.velocity.Normalize();
+                _rigidbody.velocity = _rigidbody.velocity.normalized;
                 _rigidbody.velocity *= 3;
                 // A further factor of 5 is applied when the player is to the right of the pickup.
                 if (GameManager.Instance.Player.transform.position.x > gameObject.transform.position.x)

@@ -21,11 +21,11 @@ namespace Assets.Scripts.LevelScripts.PowerUps {
         private void Update() {
             _currentTime += Time.deltaTime;
 
-            // _lastTime is never changed, so after the first 0.4s the alpha moves by 0.05 on every
-            // frame.
+            // The alpha moves by 0.05 every 0.4s.
             if (_currentTime - _lastTime < _timebetween) {
                 return;
             }
+            _lastTime = _currentTime;
 
             if (_goingUp) {
                 // This also resets RGB to white, and alpha can pass the limit by up to one 0.05
