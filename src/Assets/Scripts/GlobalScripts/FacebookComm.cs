@@ -35,7 +35,7 @@ namespace Assets.Scripts.GlobalScripts
         {
             get
             {
-                return _instance ?? (_instance = new FacebookComm());
+                return _instance ?? (_instance = FindObjectOfType<FacebookComm>());
             }
         }
 

@@ -131,7 +131,7 @@ namespace Assets.Scripts.GlobalScripts
 
         public static GameManager Instance
         {
-            get { return _instance ?? (_instance = new GameManager()); }
+            get { return _instance ?? (_instance = FindObjectOfType<GameManager>()); }
         }
 
         internal IEnumerable<ActivatableAbility> GetActivatableAbilities()
