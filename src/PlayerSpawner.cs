@@ -15,21 +15,20 @@ public class PlayerSpawner : MonoBehaviour
     {
 
         Characters currentCharacter = GameManager.Instance.CurrentCharacter;
-        GameObject creature = null;
         switch (currentCharacter)
         {
             case Characters.JACK_LEBECK:
-                creature = Instantiate(JackLebeck, transform.position, Quaternion.identity);
+                Instantiate(JackLebeck, transform.position, Quaternion.identity);
                 break;
             case Characters.ALICIA_LEBECK:
-                creature = Instantiate(AliciaLebeck, transform.position, Quaternion.identity);
+                Instantiate(AliciaLebeck, transform.position, Quaternion.identity);
                 break;
             case Characters.SIGMUND_VON_LAUNBJERG:
-                creature = Instantiate(SigmundVonLaunbjerg, transform.position, Quaternion.identity);
+                Instantiate(SigmundVonLaunbjerg, transform.position, Quaternion.identity);
                 break;
             // Any character value not listed falls back to the Jack prefab.
             default:
-                creature = Instantiate(JackLebeck, transform.position, Quaternion.identity);
+                Instantiate(JackLebeck, transform.position, Quaternion.identity);
                 break;
         }
     }

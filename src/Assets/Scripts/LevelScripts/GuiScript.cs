@@ -313,12 +313,7 @@ namespace Assets.Scripts.LevelScripts
             }
             RootPanel.SetActive(true);
             Activatable1.gameObject.SetActive(true);
-            var sprite = default(Sprite);
-            if (image1 != null)
-            {
-                sprite = image1;
-            }
-            Activatable1Image.sprite = sprite;
+            Activatable1Image.sprite = image1;
             // Listeners are cleared before adding, because this runs on every GUI call and would
             // otherwise pile up handlers.
             Activatable1.onClick.RemoveAllListeners();
@@ -326,12 +321,7 @@ namespace Assets.Scripts.LevelScripts
             if (image2 != null)
             {
                 Activatable2.gameObject.SetActive(true);
-                var sprite2 = default(Sprite);
-                if (image2 != null)
-                {
-                    sprite2 = image2;
-                }
-                Activatable2Image.sprite = sprite2;
+                Activatable2Image.sprite = image2;
                 Activatable2.onClick.RemoveAllListeners();
                 Activatable2.onClick.AddListener(action2);
             }
@@ -342,12 +332,7 @@ namespace Assets.Scripts.LevelScripts
             if (image3 != null)
             {
                 Activatable3.gameObject.SetActive(true);
-                var sprite3 = default(Sprite);
-                if (image3 != null)
-                {
-                    sprite3 = image3;
-                }
-                Activatable3Image.sprite = sprite3;
+                Activatable3Image.sprite = image3;
                 Activatable3.onClick.RemoveAllListeners();
                 Activatable3.onClick.AddListener(action3);
             }
@@ -359,12 +344,7 @@ namespace Assets.Scripts.LevelScripts
             if (image4 != null)
             {
                 Activatable4.gameObject.SetActive(true);
-                var sprite4 = default(Sprite);
-                if (image4 != null)
-                {
-                    sprite4 = image4;
-                }
-                Activatable4Image.sprite = sprite4;
+                Activatable4Image.sprite = image4;
                 Activatable4.onClick.RemoveAllListeners();
                 Activatable4.onClick.AddListener(action4);
             }
