@@ -487,7 +487,7 @@ namespace UnityStandardAssets._2D
                     IsAlive = false;
 
                     // GoToSafeLocation is delayed by 0.2 seconds.
-                    Invoke("GoToSafeLocation", k_GroundedRadius); //have to wait because otherwise it freezes...
+                    Invoke("GoToSafeLocation", 0.2f); //have to wait because otherwise it freezes...
                 });
             }
             else
@@ -507,7 +507,7 @@ namespace UnityStandardAssets._2D
 
                 IsAlive = false;
 
-                Invoke("GoToSafeLocation", k_GroundedRadius); //have to wait because otherwise it freezes...
+                Invoke("GoToSafeLocation", 0.2f); //have to wait because otherwise it freezes...
             }
         }
 
