@@ -102,10 +102,10 @@ namespace UnityStandardAssets._2D
 
             _timeGoneSinceLastShot += Time.deltaTime;
 
-            int shopItemBulletSizeLevel = PlayerPrefs.GetInt("ShopItemBulletSpeed", 0);
+            int shopItemBulletSpeedLevel = PlayerPrefs.GetInt("ShopItemBulletSpeed", 0);
 
             // Cooldown shrinks 0.15 s per upgrade level. With level 2 it is 0.9 - 0.3 = 0.6 s.
-            if (_timeGoneSinceLastShot > MinimumTimeBetweenShots - shopItemBulletSizeLevel * 0.15)
+            if (_timeGoneSinceLastShot > MinimumTimeBetweenShots - shopItemBulletSpeedLevel * 0.15)
             {
                 // A tap counts as a shot only if the touch ends with under 0.08 s of accumulated
                 // duration.

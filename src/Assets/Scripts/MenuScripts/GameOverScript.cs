@@ -98,9 +98,9 @@ namespace Assets.Scripts.MenuScripts
         /// <summary>
         /// Only a finished video grants anything; failed and skipped views only show a dialog.
         /// </summary>
-        private void AdvertisementVideoCallback(ShowResult obj)
+        private void AdvertisementVideoCallback(ShowResult result)
         {
-                switch (obj)
+                switch (result)
                 {
                     case ShowResult.Finished:
                         GrantReward();
@@ -181,13 +181,13 @@ namespace Assets.Scripts.MenuScripts
             // The animation state is captured before IncreaseExperience so the bar fills from the
             // old level up toward the new one.
             _experienceToNextMultiplier = GameManager.Instance.CalculateExperienceForMultiplierLevel(_currentMultiplier);
-            int currentTalents = GameManager.Instance.GetMultiplier();
+            int previousMultiplier = GameManager.Instance.GetMultiplier();
             int currentHighscore = FacebookComm.Instance.GetMyHighscore();
             _startLeaderboardUpdate = true;
             GameManager.Instance.IncreaseExperience(_totalExperienceGain);
             // A talent is earned for every fourth multiplier level: going from 7 to 9 gives 9/4 -
             // 7/4 = 2 - 1 = 1.
-            int newTalents = GameManager.Instance.GetMultiplier()/4 - currentTalents/4;
+            int newTalents = GameManager.Instance.GetMultiplier()/4 - previousMultiplier/4;
             if (newTalents > 0)
             {
                 AudioManager.Instance.Play("Reward", 1.5f);
